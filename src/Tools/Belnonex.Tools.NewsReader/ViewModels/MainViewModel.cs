@@ -63,6 +63,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
         {
             AddressFilterCommand = new Command("Address Filters...", ExecuteEditAddressFilters);
             PhoneFilterCommand = new Command("Phone Filters...", ExecuteEditPhoneFilters);
+            Commands = new List<Command>() { AddressFilterCommand, PhoneFilterCommand };
         }
 
         private void ConfigureSettings()
@@ -80,6 +81,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
             layout.DataContext = model;
 
             ShowDialog("Address Filter", layout);
+            GroupNewsVM.RefreshAddressFilters();
         }
 
         private void ExecuteEditPhoneFilters(object parameter)
@@ -89,6 +91,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
             layout.DataContext = model;
 
             ShowDialog("Phone Filter", layout);
+            GroupNewsVM.RefreshPhoneFilters();
         }
 
         private bool ShowDialog(string title, object content)

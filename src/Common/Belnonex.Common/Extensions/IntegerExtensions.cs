@@ -1,0 +1,10 @@
+namespace Belnonex.Common.Extensions
+{
+    public static class IntegerExtensions
+    {
+        public static string CompleteTwoDigits(this int value)
+        {
+            return value.ToString("00");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belnonex.Presentation
+{
+    public enum ActionType
+    {
+        Silent
+    }
+}
