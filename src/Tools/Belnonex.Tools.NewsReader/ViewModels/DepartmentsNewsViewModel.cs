@@ -106,7 +106,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
             MatchCollection matchesPrice = Regex.Matches(news.Description, MATCH_EXPRESSION_PRICE);
             foreach (Match match in matchesPrice)
             {
-                price = price + match.Groups[1].Value.Replace("$", string.Empty).Replace(".", string.Empty) + " ";
+                price = price + match.Groups[1].Value.Replace("$", string.Empty).Replace(".", string.Empty).Replace(",", string.Empty) + " ";
             }
 
             news.Size = size;
