@@ -176,6 +176,10 @@ namespace Belnonex.Tools.NewsReader.Tests
             Assert.Equal(2, group.HouseNewsVM.NewsCount);
             group.RefreshAddressFilters();
             Assert.Equal(new[] { "Casa zona este" }, Descriptions(group.HouseNewsVM));
+
+            Serializer.Serialize(new List<string>() { "america" }, path);
+            group.RefreshAddressFilters();
+            Assert.Equal(2, group.HouseNewsVM.NewsCount);
         }
 
         [Fact]

@@ -193,6 +193,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
         private void LoadExcludeList(ref ObservableCollection<string> list, string filePath)
         {
             if (list == null) list = new ObservableCollection<string>();
+            list.Clear();
 
             if (!File.Exists(filePath)) return;
 
