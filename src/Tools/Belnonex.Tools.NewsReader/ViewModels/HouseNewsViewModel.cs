@@ -7,7 +7,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
 {
     public class HouseNewsViewModel : NewsViewModel
     {
-        private const string DEPTOS_LINK = "http://www.lostiempos.com/clasificados-subseccion.php?fecha={0}-{1}-{2}&seccion=4&subseccion=8";
+        private const string NEWS_LINK = "http://www.lostiempos.com/clasificados-subseccion.php?fecha={0}-{1}-{2}&seccion=4&subseccion=8";
 
         private const string MATCH_EXPRESSION_PRICE = @"(\$(\d+\.\d\d\d)\s+|\s+(\d+\.\d\d\d)\s+|\s+(\d+\.\d\d\d)\.|\s+(\d+\.\d\d\d)\$|\s+\d+\s+\$|\s+(\d\d\d\d\d)\s+|\s+(\d+\.\d\d\d|\d\d\d\d\d)\,)";
 
@@ -18,7 +18,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
 
         protected override void LoadNewsFromDate(DateTime date)
         {
-            string newsLink = string.Format(DEPTOS_LINK, date.Day.CompleteTwoDigits(), date.Month.CompleteTwoDigits(), date.Year);
+            string newsLink = string.Format(NEWS_LINK, date.Day.CompleteTwoDigits(), date.Month.CompleteTwoDigits(), date.Year);
 
             WebClient webClient = new WebClient();
 
