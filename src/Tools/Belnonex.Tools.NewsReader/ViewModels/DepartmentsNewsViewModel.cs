@@ -46,10 +46,10 @@ namespace Belnonex.Tools.NewsReader.ViewModels
                 newEntry = newEntry.Replace(@"<span class=""en_rouge""><span class=""en_gris"">", string.Empty);
                 newEntry = newEntry.Replace("&#x7;", string.Empty);
 
-                int locationPealPos = newEntry.IndexOf("<z5>");
-                if (locationPealPos != -1)
+                int locationTagPos = newEntry.IndexOf("<z5>");
+                if (locationTagPos != -1)
                 {
-                    newEntry = newEntry.Remove(locationPealPos);
+                    newEntry = newEntry.Remove(locationTagPos);
                 }
 
                 int locationTrailerPos = newEntry.IndexOf("\n");
