@@ -61,7 +61,7 @@ namespace Belnonex.Tools.NewsReader.ViewModels
             if (!File.Exists(_filePath)) return;
 
             var list = Serializer.Deserialize<ObservableCollection<string>>(_filePath);
-            var orderedList = list.OrderBy(i => i.ToString());
+            var orderedList = list.OrderBy(i => i);
             foreach (string word in orderedList)
             {
                 Items.Add(word.ToLower());
